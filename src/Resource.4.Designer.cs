@@ -1,0 +1,16 @@
+namespace Mobile_Reviewer
+{
+    public partial class Resource
+    {
+        public partial class Style
+        {
+            static Style()
+            {
+                Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            private Style()
+            {
+            }
+        }
+    }
+}
