@@ -176,7 +176,7 @@ namespace Mobile_Reviewer
                 txtError.Visibility = ViewStates.Visible;
                 });
                 }
-            else if (result.Code == Models.RequestResult.RequestResultCode.Success)
+            else if (result.Code == System.Net.HttpStatusCode.OK)
                 {
                 // Only a Success result closes the dialog; the error paths leave it open so the
                 // text can be sent again.
@@ -187,7 +187,7 @@ namespace Mobile_Reviewer
                 dialog.Dismiss();
                 });
                 }
-            else if (result.Code == Models.RequestResult.RequestResultCode.ServiceUnavailable)
+            else if (result.Code == System.Net.HttpStatusCode.ServiceUnavailable)
                 {
                 _activity.RunOnUiThread(() =>
                 {

@@ -103,7 +103,7 @@ namespace Mobile_Reviewer
 
 			AdView adView = new AdView(this)
 			{
-				AdUnitId = "ca-app-pub-0000000000000000/0000000000"
+				AdUnitId = Globals.BannerAdUnitId
 			};
 			var displayMetrics = DeviceDisplay.MainDisplayInfo;
 			// Banner width is given in density-independent units, e.g. 1080 px at density 2.625
@@ -224,7 +224,7 @@ namespace Mobile_Reviewer
 		/// </summary>
 		private async void GetCategoriesThread()
 		{
-            var result = await RequestManager.Manager.GetCategoriesTaskAsync(RequestSpecialty.Choice);
+            var result = await RequestManager.Manager.GetCategoriesTaskAsync(Globals.ApplicationId);
 
             // Stops the swipe spinner as soon as the first attempt returns, even when retries
             // follow.
@@ -239,7 +239,7 @@ namespace Mobile_Reviewer
             {
                 Thread.Sleep(1500);
                 connectionRetry += 1;
-                result = await RequestManager.Manager.GetCategoriesTaskAsync(RequestSpecialty.Choice);
+                result = await RequestManager.Manager.GetCategoriesTaskAsync(Globals.ApplicationId);
             }
             // Reset has no effect on later calls because the counter is local to each call.
             connectionRetry = 0;
@@ -254,7 +254,7 @@ namespace Mobile_Reviewer
                 return;
             }
             // Any code other than OK leaves the loading panel visible with no retry panel shown.
-            if (result.Code == RequestCodes.OK)
+            if (result.Code == System.Net.HttpStatusCode.OK)
             {
                 // Assigned before the UI callback so ListView_ItemClick indexes the same list the
                 // adapter displays.
@@ -274,13 +274,13 @@ namespace Mobile_Reviewer
         }
 		private async void CheckUpdateThread()
         {
-            var result = await RequestManager.Manager.GetMetadataTaskAsync(RequestSpecialty.Choice, "version_no");
+            var result = await RequestManager.Manager.GetMetadataTaskAsync(Globals.ApplicationId, "version_no");
 
             if (result == null)
             {
                 return;
             }
-            if (result.Code == RequestCodes.OK)
+            if (result.Code == System.Net.HttpStatusCode.OK)
             {
                 RunOnUiThread(() =>
                 {
