@@ -8,9 +8,9 @@ namespace Mobile_Reviewer
         public static AdRequest AdRequest { get; set; }
 
         /// <summary>
-        /// Base address of the online service.
+        /// Base address of the online service; the setting REVIEWER_SERVER points it elsewhere.
         /// </summary>
-        public const string Server = "https://reviewer-api.example/api";
+        public static string Server => System.Environment.GetEnvironmentVariable("REVIEWER_SERVER") ?? "https://reviewer-api.example/api";
 
         /// <summary>
         /// Sent as the application id with every feedback submission.

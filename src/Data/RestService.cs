@@ -27,7 +27,7 @@ namespace Mobile_Reviewer.Data
 
         public async Task<RequestResult> GetCategories(int applicationId)
         {
-            string baseAddress = "https://quizservice.example/api";
+            string baseAddress = Globals.Server;
 
             Uri uri = new Uri(baseAddress + "/categories.php");
             // Sends application id 4 whatever applicationId is passed in.
@@ -89,7 +89,7 @@ namespace Mobile_Reviewer.Data
 
         public async Task<RequestResult> GetQuestions(int applicationId, int categoryId, int limit)
         {
-            string baseAddress = "https://quizservice.example/api";
+            string baseAddress = Globals.Server;
 
             Uri uri = new Uri(baseAddress + "/questions.php");
             // Also sends application id 4 rather than applicationId; limit serializes as "limit".
@@ -147,7 +147,7 @@ namespace Mobile_Reviewer.Data
 
         public async Task<RequestResult> GetMetadata(int applicationId, string name)
         {
-            string baseAddress = "https://quizservice.example/api";
+            string baseAddress = Globals.Server;
 
             Uri uri = new Uri(baseAddress + "/metadata.php");
             // Here applicationId is sent as passed, unlike categories and questions.
@@ -207,7 +207,7 @@ namespace Mobile_Reviewer.Data
         /// </summary>
         public async Task<RequestResult> SubmitFeedback(int applicationId, int questionId, int typeId, string feedbackDetails)
         {
-            string baseAddress = "https://quizservice.example/api";
+            string baseAddress = Globals.Server;
 
             Uri uri = new Uri(baseAddress + "/feedback.php");
             var request = new
