@@ -238,7 +238,7 @@ namespace Mobile_Reviewer
             retry.Click += LayoutRetry_Click;
             btnNext.Click += BtnNext_Click;
             var adView = new Android.Gms.Ads.AdView(this);
-            adView.AdUnitId = "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX";
+            adView.AdUnitId = Globals.BannerAdUnitId;
             var mainDisplayInfo = DeviceDisplay.MainDisplayInfo;
             // The adaptive banner takes its width in dp, so pixels are divided by density. For
             // example, 1080 px at density 2.625 gives 411 dp.
@@ -438,7 +438,7 @@ namespace Mobile_Reviewer
                 // Selected options are coloured green or red by the pattern. Unselected options
                 // that are correct are also shown in green, so the right answer is always
                 // revealed.
-                for (int i = 0; i < _problem.AnswerPattern.Count() - 1; i++)
+                for (int i = 0; i < _problem.AnswerPattern.Count(); i++)
                 {
                     if (btnOptionStates[i])
                     {
@@ -596,7 +596,7 @@ namespace Mobile_Reviewer
                 questions = request.ResponseData.Questions;
 
                 RunOnUiThread(()=> {
-                    MainActivity.Instance.ShowAds("ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX");
+                    MainActivity.Instance.ShowAds(Globals.InterstitialAddUnitId_Exam);
                 });
 
                 // The first question is shown 3 s after the ad is requested, and the loading panel
