@@ -205,11 +205,8 @@ namespace StandIn
             {
                 case "tap":
                     var target = Arg(words, 1) + (words.Length > 2 ? " " + words[2] : "");
-                    FindShown(v => Res.Name("Id", v.Id) == target)
-                        ?.PerformClick();
-                    if (FindShown(v => Res.Name("Id", v.Id) == target) == null)
-                        (FindShown(v => v is TextView t && t.Text == target) ?? throw new CommandError("nothing to tap named " + target))
-                            .PerformClick();
+                    (FindShown(v => Res.Name("Id", v.Id) == target) ?? FindShown(v => v is TextView t && t.Text == target)
+                        ?? throw new CommandError("nothing to tap named " + target)).PerformClick();
                     break;
                 case "type":
                     var edit = View<EditText>(Arg(words, 1));
