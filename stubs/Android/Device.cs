@@ -258,7 +258,7 @@ namespace StandIn
         /// <summary>The root of the top window: the dialog above the activity, else the activity.</summary>
         private static View TopRoot => ((View)TopDialog?.Window.DecorView) ?? Top.Window.DecorView;
 
-        private static View FindShown(Func<View, bool> match) => TopRoot.Find(v => v.Id != 0 || v is TextView ? match(v) && v.Shown : false);
+        private static View FindShown(Func<View, bool> match) => TopRoot.Find(v => match(v) && v.Shown);
 
         private static T View<T>(string name) where T : View =>
             FindShown(v => Res.Name("Id", v.Id) == name) as T ?? throw new CommandError($"no {typeof(T).Name} named {name} on the screen");
@@ -274,7 +274,7 @@ namespace StandIn
                 if (dialog != null)
                 {
                     sb.AppendLine($"== dialog over {Top.GetType().Name}");
-                    Describe(((Window)dialog.Window).Content, -1, sb);
+                    Describe(dialog.Window.Content, -1, sb);
                     return sb.ToString();
                 }
                 sb.AppendLine($"== {Top.GetType().Name}: {Top.TitleText}");
