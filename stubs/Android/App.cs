@@ -16,8 +16,6 @@ namespace Android.Content
         public string PackageName => Manifest.Package;
 
         public virtual void StartActivity(Intent intent) => Device.StartActivity(intent);
-
-        public string GetString(int resId) => Resources.GetString(resId);
     }
 
     public class Intent : Java.Lang.Object

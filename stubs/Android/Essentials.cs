@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Essentials on the stand-in device: a 1080×1920 display at density 2.625,
-// and the app's version and package read from its manifest.
+// and the app's build number read from its manifest.
 using Android.App;
 using Android.OS;
 using StandIn;
@@ -29,8 +29,6 @@ namespace Xamarin.Essentials
 
     public static class AppInfo
     {
-        public static string PackageName => Manifest.Package;
-        public static string VersionString => Manifest.VersionName;
         public static string BuildString => Manifest.VersionCode;
     }
 }

@@ -17,7 +17,6 @@ namespace Android.Graphics
         public int ToArgb() => argb;
 
         public static Color White => new Color(unchecked((int)0xFFFFFFFF));
-        public static Color Black => new Color(unchecked((int)0xFF000000));
         public static Color Transparent => new Color(0);
         public static Color LightBlue => new Color(unchecked((int)0xFFADD8E6));
 

@@ -111,7 +111,6 @@ namespace StandIn
 
         internal static string Package => (string)Root.Attribute("package");
         internal static string VersionCode => (string)Root.Attribute(Res.AndroidNs + "versionCode");
-        internal static string VersionName => (string)Root.Attribute(Res.AndroidNs + "versionName");
     }
 }
 

@@ -42,8 +42,6 @@ namespace Android.Views
             Background = new Drawable();
         }
 
-        public void SetBackgroundDrawable(Drawable drawable) { Background = drawable; BackgroundName = null; }
-
         public bool RequestFocus() { Focused = true; return true; }
 
         public T FindViewById<T>(int id) where T : View => (T)Find(v => v.Id == id);
@@ -105,10 +103,6 @@ namespace Android.Views
         private readonly List<View> children = new List<View>();
 
         public ViewGroup(Context context) : base(context) { }
-
-        public int ChildCount => children.Count;
-
-        public View GetChildAt(int index) => children[index];
 
         public void AddView(View child) => AddView(child, children.Count);
 
