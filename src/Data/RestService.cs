@@ -30,10 +30,9 @@ namespace Mobile_Reviewer.Data
             string baseAddress = Globals.Server;
 
             Uri uri = new Uri(baseAddress + "/categories.php");
-            // Sends application id 4 whatever applicationId is passed in.
             var request = new
             {
-                application_id = 4,
+                application_id = applicationId,
             };
             try
             {
@@ -92,10 +91,10 @@ namespace Mobile_Reviewer.Data
             string baseAddress = Globals.Server;
 
             Uri uri = new Uri(baseAddress + "/questions.php");
-            // Also sends application id 4 rather than applicationId; limit serializes as "limit".
+            // limit serializes as "limit".
             var request = new
             {
-                application_id = 4,
+                application_id = applicationId,
                 category_id = categoryId,
                 limit,
             };
@@ -150,7 +149,6 @@ namespace Mobile_Reviewer.Data
             string baseAddress = Globals.Server;
 
             Uri uri = new Uri(baseAddress + "/metadata.php");
-            // Here applicationId is sent as passed, unlike categories and questions.
             var request = new
             {
                 application_id = applicationId,

@@ -94,6 +94,8 @@ public class MainScreenTests(AppFixture app)
         var rest = new RestService();
         Assert.Equal("1", (await rest.GetMetadata(4, "version_no")).ResponseData.Value);
         Assert.Null(await rest.GetMetadata(4, "no_such_name"));
+        Assert.Null(await rest.GetCategories(5)); // the bank has no application 5
+        Assert.Null(await rest.GetQuestions(5, 1, 10));
         using (app.NoServer()) Assert.Null(await rest.GetCategories(4));
     }
 }
