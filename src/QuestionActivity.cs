@@ -616,9 +616,10 @@ namespace Mobile_Reviewer
         public ISpannable GetSpannableText(string text, Bitmap bitmap)
         {
             // The image marker is swapped for plain text before HTML encoding, so encoding cannot
-            // alter it. The plain marker is then located to place the image.
+            // alter it; as elsewhere, only line breaks then act as markup. The plain marker is
+            // then located to place the image.
             string t=  text.Replace("<image=0>", "..image0..");
-            t = HttpUtility.HtmlEncode(t);
+            t = HtmlCompat.FromHtml(HttpUtility.HtmlEncode(t).Replace("\n", "<br>"), HtmlCompat.FromHtmlModeLegacy).ToString();
 
 
             var imageSpan = new Android.Text.Style.ImageSpan(this, bitmap);

@@ -114,10 +114,10 @@ public class ExamTests(AppFixture app)
         using var _ = app.Bank(b =>
         {
             var question = b.AddCategory(9, "Images", 204);
-            question["q"] = "Is the bar <image=0> taller?";
+            question["q"] = "Is the bar <image=0> taller & \"wide\"?";
             question["images"]!.AsArray().Add(new JsonObject { ["tag"] = "Q", ["data"] = TallPng });
         });
-        Assert.Contains("txtQuestion: Is the bar [image 614×1536] taller?", app.Exam(3));
+        Assert.Contains("txtQuestion: Is the bar [image 614×1536] taller & \"wide\"?", app.Exam(3));
         app.Do("tap btnOptionA", "tap btnOptionB", "tap btnOptionD");
         Assert.Contains("txtExplanation: One quarter is one of four equal parts:\n        [image 864×432]\n        0.25,", Screen);
     }
