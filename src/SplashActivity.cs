@@ -39,6 +39,8 @@ namespace Mobile_Reviewer
         async void InitializeThread()
         {
             await Task.Delay(3000);
+            // A splash destroyed meanwhile (recreated on rotation) leaves the launch to its new instance.
+            if (IsDestroyed) return;
             StartActivity(new Android.Content.Intent(Application.Context, typeof(MainActivity)));
             // Clears this task's activities so back from MainActivity exits instead of showing the
             // splash.

@@ -74,6 +74,7 @@ namespace Android.Content.Res
         public Java.IO.FileDescriptor FileDescriptor { get; }
         public long StartOffset => 0;
         public long Length { get; }
+        public void Close() { }
     }
 }
 
@@ -120,6 +121,16 @@ namespace Android.App
         protected virtual void OnCreate(Bundle savedInstanceState) { }
 
         protected virtual void OnResume() { }
+
+        protected virtual void OnDestroy() { }
+
+        public bool IsDestroyed { get; private set; }
+
+        internal void PerformDestroy()
+        {
+            IsDestroyed = true;
+            OnDestroy();
+        }
 
         public virtual bool OnCreateOptionsMenu(IMenu menu) => false;
 

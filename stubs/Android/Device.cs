@@ -104,6 +104,7 @@ namespace StandIn
             Res.Use(activity.Assembly);
             Invoke(() =>
             {
+                stack.ForEach(a => a.PerformDestroy());
                 stack.Clear();
                 dialogs.Clear();
                 Ended = false;
@@ -147,7 +148,9 @@ namespace StandIn
         {
             int index = stack.IndexOf(activity);
             if (index < 0) return;
+            var finished = stack.GetRange(affinity ? 0 : index, affinity ? index + 1 : 1);
             stack.RemoveRange(affinity ? 0 : index, affinity ? index + 1 : 1);
+            finished.ForEach(a => a.PerformDestroy());
             dialogs.RemoveAll(d => !stack.Contains(d.Context as Activity));
             if (stack.Count == 0) End();
         }
