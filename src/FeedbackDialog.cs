@@ -104,7 +104,8 @@ namespace Mobile_Reviewer
 
         private void BtnSubmit_Click(object sender, EventArgs e)
             {
-            // Submit Intent feedback
+            // Submit Intent feedback, once while a request runs
+            if (isProcessing) return;
             SubmitFeedback();
             }
 
@@ -147,6 +148,7 @@ namespace Mobile_Reviewer
                 SubmitFeedbackThread();
                 });
 
+            isProcessing = true;
             task.Start();
             }
 

@@ -128,7 +128,8 @@ namespace Mobile_Reviewer
 		}
         private void Slider_Touch(object sender, View.TouchEventArgs e)
 		{
-			UpdateItems();
+			// Posted, so the label reads the value after the slider has handled this touch.
+			slider.Post(UpdateItems);
 			// Left unhandled so the slider still processes the touch and moves its thumb.
 			e.Handled = false;
 		}

@@ -148,12 +148,14 @@ namespace Mobile_Reviewer
 
 
             playerCorrect.SetDataSource(afdCorrect.FileDescriptor, afdCorrect.StartOffset, afdCorrect.Length);
-            playerCorrect.SetVolume(100f, 100f);
+            playerCorrect.SetVolume(1f, 1f);
             playerCorrect.Prepare();
 
             playerWrong.SetDataSource(afdWrong.FileDescriptor, afdWrong.StartOffset, afdWrong.Length);
-            playerWrong.SetVolume(100f, 100f);
+            playerWrong.SetVolume(1f, 1f);
             playerWrong.Prepare();
+            afdCorrect.Close();
+            afdWrong.Close();
             #endregion
 
 
@@ -269,6 +271,13 @@ namespace Mobile_Reviewer
         {
            
             feedbackMenuDialog.ShowDialog();
+        }
+
+        protected override void OnDestroy()
+        {
+            playerCorrect.Release();
+            playerWrong.Release();
+            base.OnDestroy();
         }
 
         public void RemoveBannerAds()

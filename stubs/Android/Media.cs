@@ -8,7 +8,7 @@ namespace Android.Media
 {
     public class MediaPlayer : Java.Lang.Object
     {
-        private enum State { Idle, Initialized, Prepared, Started, Stopped }
+        private enum State { Idle, Initialized, Prepared, Started, Stopped, End }
 
         private State state = State.Idle;
         private string source;
@@ -36,6 +36,9 @@ namespace Android.Media
             state = State.Started;
             Device.Print("sound: " + source);
         }
+
+        /// <summary>Frees the player; no call but Release works after it.</summary>
+        public void Release() => state = State.End;
 
         public void Stop()
         {

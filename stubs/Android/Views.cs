@@ -42,6 +42,9 @@ namespace Android.Views
             Background = new Drawable();
         }
 
+        /// <summary>Runs the action on the UI thread after what it is doing now.</summary>
+        public bool Post(Action action) { Device.Post(action); return true; }
+
         public bool RequestFocus() { Focused = true; return true; }
 
         public T FindViewById<T>(int id) where T : View => (T)Find(v => v.Id == id);
