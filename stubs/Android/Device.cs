@@ -148,8 +148,9 @@ namespace StandIn
         {
             int index = stack.IndexOf(activity);
             if (index < 0) return;
-            var finished = stack.GetRange(affinity ? 0 : index, affinity ? index + 1 : 1);
-            stack.RemoveRange(affinity ? 0 : index, affinity ? index + 1 : 1);
+            int start = affinity ? 0 : index, count = affinity ? index + 1 : 1;
+            var finished = stack.GetRange(start, count);
+            stack.RemoveRange(start, count);
             finished.ForEach(a => a.PerformDestroy());
             dialogs.RemoveAll(d => !stack.Contains(d.Context as Activity));
             if (stack.Count == 0) End();
