@@ -88,7 +88,7 @@ namespace Mobile_Reviewer
 			// Range 10 to 30 in steps of 5 gives the choices 10, 15, 20, 25, 30; the start value
 			// must lie on a step.
 			slider.ValueFrom = 10;
-			slider.ValueTo = 30;
+			slider.ValueTo = Globals.MaxItems;
 			slider.StepSize = 5;
 			slider.Value = 15;
 			// Sets the label once before any touch so it matches the initial value.

@@ -574,7 +574,7 @@ namespace Mobile_Reviewer
         /// </summary>
         private async void GetQuestionsThread()
         {
-            var request = await RequestManager.Manager.GetQuestionsTaskAsync(4, Category.Id, Max);
+            var request = await RequestManager.Manager.GetQuestionsTaskAsync(Globals.ApplicationId, Category.Id, Max);
 
             // After the first attempt, up to 8 more are made, with 1.5 s between them. That makes
             // at most 9 requests and about 12 s of waiting before the retry panel appears.
@@ -583,7 +583,7 @@ namespace Mobile_Reviewer
             {
                 Thread.Sleep(1500);
                 connectionRetry++;
-                request = await RequestManager.Manager.GetQuestionsTaskAsync(4, Category.Id, Max);
+                request = await RequestManager.Manager.GetQuestionsTaskAsync(Globals.ApplicationId, Category.Id, Max);
             }
             connectionRetry = 0;
 
