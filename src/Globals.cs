@@ -20,7 +20,7 @@ namespace Mobile_Reviewer
         public const int MaxItems = 30;
 
         public const string BannerAdUnitId = "YOUR_BANNER_AD_UNIT_ID";
-        public const string InterstitialAddUnitId_Exam = "YOUR_EXAM_INTERSTITIAL_AD_UNIT_ID";
-        public const string InterstitialAddUnitId_Result = "YOUR_RESULT_INTERSTITIAL_AD_UNIT_ID";
+        public const string InterstitialAdUnitId_Exam = "YOUR_EXAM_INTERSTITIAL_AD_UNIT_ID";
+        public const string InterstitialAdUnitId_Result = "YOUR_RESULT_INTERSTITIAL_AD_UNIT_ID";
         }
     }

@@ -97,11 +97,11 @@ namespace Mobile_Reviewer
         /// twice, which makes them more likely to be picked.
         /// </summary>
         private string[] correctResponses = new string[] { "Superb!", "Fantastic!", "Excellent!", "Good job!", "You’re on the right track now!", "Keep up the great work!", "Good job! Keep it up!", "Keep up the hard work!", "You’re doing a great job!", "That’s coming along nicely!", "Now you’ve got the hang of it!", "You made it look easy!", "You’ve almost mastered that!", "Keep it up!", "You’re learning fast!", "You’re getting better every day!", "Way to go!", "Well, look at you go!", "Nice work!", "Now that’s what I call a fine job!", "Good going!", "Well done!", "That’s the right way to do it!", "Nothing can stop you now!", "Sensational!", "You make it look easy!", "Right on!", "Terrific!", "Way to go!", "You are doing a good job!", "You are learning fast!", "You are very good at that!", "You must have been practicing!", "You remembered!", "You’re doing a great job!", "You’re getting better and better!", "You’re getting better every day!", "You’re learning fast!", "You’re on the right track now!", "You’re really improving!" };
-        private System.Random responseIndex = new System.Random();
+        private System.Random responseRandom = new System.Random();
         public static int Max { get; set; }
         public static Category Category { get; set; }
 
-        #region Mutltimedia
+        #region Multimedia
         protected MediaPlayer playerCorrect = new MediaPlayer();
         protected MediaPlayer playerWrong = new MediaPlayer();
         #endregion
@@ -399,7 +399,7 @@ namespace Mobile_Reviewer
 
         private string GetCorrectResponse()
         {
-            int index = responseIndex.Next(0, correctResponses.Length);
+            int index = responseRandom.Next(0, correctResponses.Length);
             var res = correctResponses[index];
             return res;
         }
@@ -605,7 +605,7 @@ namespace Mobile_Reviewer
                 questions = request.ResponseData.Questions;
 
                 RunOnUiThread(()=> {
-                    MainActivity.Instance.ShowAds(Globals.InterstitialAddUnitId_Exam);
+                    MainActivity.Instance.ShowAds(Globals.InterstitialAdUnitId_Exam);
                 });
 
                 // The first question is shown 3 s after the ad is requested, and the loading panel

@@ -89,7 +89,7 @@ namespace Mobile_Reviewer
             // Show a full page ads
             RunOnUiThread(() =>
             {
-            MainActivity.Instance.ShowAds(Globals.InterstitialAddUnitId_Result);
+            MainActivity.Instance.ShowAds(Globals.InterstitialAdUnitId_Result);
             });
 
             // Let ad show for a few seconds
