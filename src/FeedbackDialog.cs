@@ -46,7 +46,7 @@ namespace Mobile_Reviewer
             _feedbackType = (int)type;
             _questionId = questionId;
 
-            progressOverlay = Helpers.ProgressOverlayHelper.GetProgressOverlay((Activity)_context);
+            progressOverlay = Helpers.ProgressOverlayHelper.GetProgressOverlay(_activity);
 
             dialog = new Dialog(_context);
             // Back and touches outside do not close it; only Cancel or a successful submit dismiss

@@ -400,8 +400,7 @@ namespace Mobile_Reviewer
         private string GetCorrectResponse()
         {
             int index = responseRandom.Next(0, correctResponses.Length);
-            var res = correctResponses[index];
-            return res;
+            return correctResponses[index];
         }
 
         /// <summary>

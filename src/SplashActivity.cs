@@ -18,10 +18,9 @@ namespace Mobile_Reviewer
 
             // Runs the delay off the UI thread so the splash theme draws before MainActivity
             // starts.
-            Thread t = new Thread(new ThreadStart(() => {
+            Thread t = new Thread(() => {
                  InitializeThread();
-                 return;
-             }));
+             });
 
             t.Start();
         }

@@ -52,8 +52,7 @@ namespace Mobile_Reviewer.Data
                 _client = new HttpClient();
                 // Header sent by browser script requests; the service may check for it.
                 _client.DefaultRequestHeaders.Add("X-Requested-With", "XMLHttpRequest");
-                HttpResponseMessage response = null;
-                response = await _client.PostAsync(uri, content);
+                HttpResponseMessage response = await _client.PostAsync(uri, content);
                 if (response.IsSuccessStatusCode)
                 {
                     Log.Info("Get Categories", "Request successfull.");
@@ -112,8 +111,7 @@ namespace Mobile_Reviewer.Data
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
                 _client = new HttpClient();
                 _client.DefaultRequestHeaders.Add("X-Requested-With", "XMLHttpRequest");
-                HttpResponseMessage response = null;
-                response = await _client.PostAsync(uri, content);
+                HttpResponseMessage response = await _client.PostAsync(uri, content);
                 if (response.IsSuccessStatusCode)
                 {
                     Log.Info("Get Questions", "Request successfull.");
@@ -168,8 +166,7 @@ namespace Mobile_Reviewer.Data
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
                 _client = new HttpClient();
                 _client.DefaultRequestHeaders.Add("X-Requested-With", "XMLHttpRequest");
-                HttpResponseMessage response = null;
-                response = await _client.PostAsync(uri, content);
+                HttpResponseMessage response = await _client.PostAsync(uri, content);
                 if (response.IsSuccessStatusCode)
                 {
                     Log.Info("Get Metadata", "Request successfull.");
@@ -229,8 +226,7 @@ namespace Mobile_Reviewer.Data
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
                 _client = new HttpClient();
                 _client.DefaultRequestHeaders.Add("X-Requested-With", "XMLHttpRequest");
-                HttpResponseMessage response = null;
-                response = await _client.PostAsync(uri, content);
+                HttpResponseMessage response = await _client.PostAsync(uri, content);
                 if (response.IsSuccessStatusCode)
                 {
                     Log.Info("Submit Feedback", "Request successfull.");

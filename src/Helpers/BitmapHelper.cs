@@ -11,8 +11,7 @@ namespace Mobile_Reviewer.Helpers
         public static Bitmap Base64StringToBitmap(this string base64String)
         {
             byte[] decodedBytes = Base64.Decode(base64String, Base64Flags.Default);
-            Bitmap imgBitmap = BitmapFactory.DecodeByteArray(decodedBytes, 0, decodedBytes.Length);
-            return imgBitmap;
+            return BitmapFactory.DecodeByteArray(decodedBytes, 0, decodedBytes.Length);
         }
     }
 }
