@@ -104,7 +104,7 @@ namespace Mobile_Reviewer
 
         private void BtnSubmit_Click(object sender, EventArgs e)
             {
-            // Submit Intent feedback, once while a request runs
+            // Submit feedback, once while a request runs
             if (isProcessing) return;
             SubmitFeedback();
             }

@@ -484,12 +484,12 @@ namespace Mobile_Reviewer
                 {
                     if (_problem.TagHasImageX)
                     {
-                      // Explanations are not HTML-encoded before rendering, unlike question and
-                      // option text, so any markup in them takes effect.
                       txtExplanation.TextFormatted = GetSpannableText(_problem.Explanation, _problem.TagImageX.Image);
                     }
                     else
                     {
+                        // Explanations without an image are not HTML-encoded before rendering,
+                        // unlike question and option text, so any markup in them takes effect.
                         txtExplanation.TextFormatted = HtmlCompat.FromHtml(_problem.Explanation.Replace("\n", "<br>"), HtmlCompat.FromHtmlModeLegacy);
                     }
                     txtExplanation.Visibility = ViewStates.Visible;
